@@ -1,0 +1,28 @@
+using System.Diagnostics;
+using System.IO;
+
+namespace Selnodex.PDV.ParkingServiceUpdate.Data
+{
+    /// <summary>
+    /// Looks for the installed service. When it is missing, the chain waits for the database
+    /// details that the form asks for.
+    /// </summary>
+    public class SetupStateFindWindowsService : SetupStateBase
+    {
+        public override void Handle(SetupContext context)
+        {
+            var service = FindService();
+            context.HasApplicationInstalled = service != null;
+            if (service is null)
+            {
+                Finish(new SetupStateMessage { Message = $"Serviço {ServiceName} não instalado.", IgnorePercentage = true });
+                return;
+            }
+
+            // PathName may be quoted, as Windows writes paths with spaces.
+            context.ServicePath = Path.GetDirectoryName(service["PathName"].ToString().Trim('"'));
+            context.InstalledVersion = FileVersionInfo.GetVersionInfo(Path.Combine(context.ServicePath, ServiceExe)).FileVersion;
+            Finish(new SetupStateMessage { Message = $"Versão instalada: {context.InstalledVersion}", PercentageComplete = 20 });
+        }
+    }
+}
