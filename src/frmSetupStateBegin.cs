@@ -82,6 +82,8 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
                         return;
                     }
                     _context.SetupConnectionString = connectionStringModel;
+                    // Added first in the designer, this panel would stay on top of the install panel.
+                    pnlConnectionString.Visible = false;
                 }
 
                 // The install panel takes over the info panel's size and position, because the

@@ -1,11 +1,13 @@
 using Selnodex.PDV.ParkingServiceUpdate.Setup.View;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Xunit;
 using AppContext = Selnodex.PDV.ParkingServiceUpdate.Setup.AppContext;
 
@@ -83,6 +85,37 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Tests
             return folder;
         }
 
+        protected XElement ServiceInStore => XDocument.Load(Path.Combine(Root, "wmi.xml")).Root.Element("Win32_Service");
+
+        protected void FillDatabase(string ip, string database, string user, string password)
+        {
+            Find<TextBox>("txtStateConnectionStringIP").Text = ip;
+            Find<TextBox>("txtStateConnectionStringDatabase").Text = database;
+            Find<TextBox>("txtStateConnectionStringUser").Text = user;
+            Find<TextBox>("txtStateConnectionStringPassword").Text = password;
+        }
+
+        /// <summary>
+        /// Clicks the button and gives the text of the MessageBox that it shows, which is closed.
+        /// </summary>
+        protected string ClickForMessage(string button)
+        {
+            string text = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                    box.Close();
+                }
+            };
+            timer.Start();
+            Find<Button>(button).PerformClick();
+            timer.Dispose();
+            return text;
+        }
+
         [Fact]
         public void NoService_ListsReleaseVersionAndAsksForDatabase()
         {
@@ -95,15 +128,68 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Tests
         }
 
         [Fact]
-        public void ServiceInStore_ListsItsVersionWithoutPanel()
+        public void SameVersionInstalled_ListsItsVersionAndEndsAtOnce()
         {
             InstallService(Path.Combine(Deploy, "ParkingServiceNT.exe"));
 
             Forward();
 
-            Assert.True(WaitFor(() => Listed.Count >= 2));
-            Assert.Equal("Versão instalada: 1.2.0.0", Listed[Listed.Count - 2]);
+            Assert.True(WaitFor(() => Find<Button>("btnForward").Text == "Fechar"));
+            Assert.Equal(new[] { "O serviço ParkingServiceNT já está atualizado.", "Versão instalada: 1.2.0.0", "Versão para instalação: 1.2.0.0" }, Listed);
             Assert.False(Find<Panel>("pnlConnectionString").Visible);
+        }
+
+        [Fact]
+        public void OlderVersionInstalled_IsUpdatedAndKeepsItsConfig()
+        {
+            var folder = InstallService(typeof(frmSetupStateBegin).Assembly.Location);
+            File.WriteAllText(Path.Combine(folder, "ParkingServiceNT.exe.config"), "<configuration />");
+
+            Forward();
+
+            Assert.True(WaitFor(() => Find<Button>("btnForward").Text == "Fechar"));
+            Assert.False(Find<Panel>("pnlConnectionString").Visible);
+            Assert.Equal("1.2.0.0", FileVersionInfo.GetVersionInfo(Path.Combine(folder, "ParkingServiceNT.exe")).FileVersion);
+            Assert.Equal("<configuration />", File.ReadAllText(Path.Combine(folder, "ParkingServiceNT.exe.config")));
+            Assert.Equal("Running", ServiceInStore.Element("State").Value);
+        }
+
+        [Fact]
+        public void DatabasePanel_RefusesAnEmptyField()
+        {
+            Forward();
+            Assert.True(WaitFor(() => Find<Panel>("pnlConnectionString").Visible));
+            FillDatabase("127.0.0.1,1433", "Parking", "sa", "");
+
+            Assert.Equal("Preencha todos os campos para configuração do Database.", ClickForMessage("btnForward"));
+            Assert.True(Find<Panel>("pnlConnectionString").Visible);
+            Assert.False(Directory.Exists(Path.Combine(Root, "Selnodex")));
+            Assert.False(File.Exists(Path.Combine(Root, "wmi.xml")));
+        }
+
+        [Fact]
+        public void NewInstall_RunsToFecharWithServiceRunningAndDatabaseInConfig()
+        {
+            Forward();
+            Assert.True(WaitFor(() => Find<Panel>("pnlConnectionString").Visible));
+            FillDatabase("127.0.0.1,1433", "Parking", "sa", "segredo");
+
+            Forward();
+
+            Assert.True(WaitFor(() => Find<Button>("btnForward").Text == "Fechar"));
+            Assert.True(Find<Panel>("pnlInstall").Visible);
+            Assert.False(Find<Panel>("pnlConnectionString").Visible);
+            var folder = Path.Combine(Root, "Selnodex", "ParkingServiceNT");
+            Assert.True(File.Exists(Path.Combine(folder, "ParkingServiceNT.exe")));
+            var connectionString = XDocument.Load(Path.Combine(folder, "ParkingServiceNT.exe.config")).Descendants("add")
+                .Single(a => (string)a.Attribute("name") == "ParkingService").Attribute("connectionString").Value;
+            Assert.Equal("Data Source=127.0.0.1,1433;Initial Catalog=Parking;Persist Security Info=True;User ID=sa;Password=segredo", connectionString);
+            Assert.Equal(Path.Combine(folder, "ParkingServiceNT.exe"), ServiceInStore.Element("PathName").Value);
+            Assert.Equal("Running", ServiceInStore.Element("State").Value);
+
+            Forward();
+
+            Assert.True(Form.IsDisposed);
         }
 
         [Fact]

@@ -5,7 +5,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Data
 {
     /// <summary>
     /// Looks for the installed service. When it is missing, the chain waits for the database
-    /// details that the form asks for.
+    /// details that the form asks for; when it is older than the release, it is updated.
     /// </summary>
     public class SetupStateFindWindowsService : SetupStateBase
     {
@@ -15,6 +15,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Data
             context.HasApplicationInstalled = service != null;
             if (service is null)
             {
+                Next(context, new SetupStateCopyFiles(), false);
                 Finish(new SetupStateMessage { Message = $"Serviço {ServiceName} não instalado.", IgnorePercentage = true });
                 return;
             }
@@ -23,6 +24,14 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Data
             context.ServicePath = Path.GetDirectoryName(service["PathName"].ToString().Trim('"'));
             context.InstalledVersion = FileVersionInfo.GetVersionInfo(Path.Combine(context.ServicePath, ServiceExe)).FileVersion;
             Finish(new SetupStateMessage { Message = $"Versão instalada: {context.InstalledVersion}", PercentageComplete = 20 });
+
+            if (context.InstalledVersion == context.Version)
+            {
+                Finish(new SetupStateMessage { Message = $"O serviço {ServiceName} já está atualizado.", ForceMaxPercentage = true });
+                context.SetupComplete = true;
+                return;
+            }
+            Next(context, new SetupStateCopyFiles());
         }
     }
 }
