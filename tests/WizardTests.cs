@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -190,6 +193,26 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Tests
             Forward();
 
             Assert.True(Form.IsDisposed);
+        }
+
+        [Fact]
+        public void TestConnection_ReportsSuccessAndTheServersLoginFailure()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            new Thread(() => SqlServer.Program.Main(new[] { port.ToString(), "sa", "segredo", "Parking" })) { IsBackground = true }.Start();
+            Assert.True(WaitFor(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == port)));
+            Forward();
+            Assert.True(WaitFor(() => Find<Panel>("pnlConnectionString").Visible));
+
+            FillDatabase($"127.0.0.1,{port}", "Parking", "sa", "segredo");
+            Assert.Equal("Teste de conexão concluído com êxito!", ClickForMessage("btnStateConnectionStringConnectionTest"));
+
+            FillDatabase($"127.0.0.1,{port}", "Parking", "sa", "errada");
+            Assert.Equal($"Não houve êxito no teste de conexão!{Environment.NewLine}Login failed for user 'sa'.{Environment.NewLine}",
+                ClickForMessage("btnStateConnectionStringConnectionTest"));
         }
 
         [Fact]
