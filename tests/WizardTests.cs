@@ -216,6 +216,22 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Tests
         }
 
         [Fact]
+        public void IisCalls_LeaveThePoolAndNumberedSitesInTheStore()
+        {
+            Form.CreateAppliationPool("ParkingPool");
+            Form.CreateWebSite("Parking Web", "/srv/parking");
+            Form.CreateWebSite("Parking Admin", "/srv/admin");
+
+            var store = XDocument.Load(Path.Combine(Root, "wmi.xml")).Root;
+            Assert.Equal("W3SVC/AppPools/ParkingPool", store.Element("IIsApplicationPoolSetting").Element("Name").Value);
+            var sites = store.Elements("IIsWebServerSetting").ToList();
+            Assert.Equal(new[] { "W3SVC/1", "W3SVC/2" }, sites.Select(s => s.Element("Name").Value));
+            Assert.Equal(new[] { "Parking Web", "Parking Admin" }, sites.Select(s => s.Element("ServerComment").Value));
+            Assert.Equal(new[] { "/srv/parking", "/srv/admin" }, sites.Select(s => s.Element("PathOfRootVirtualDir").Value));
+            Assert.Equal("80", sites[0].Element("ServerBindings").Element("ServerBinding").Element("Port").Value);
+        }
+
+        [Fact]
         public void ReleaseWithoutExe_ListsErrorAndTurnsIntoFechar()
         {
             File.Delete(Path.Combine(Deploy, "ParkingServiceNT.exe"));
