@@ -5,7 +5,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Data
 {
     /// <summary>
     /// Looks for the installed service. When it is missing, the chain waits for the database
-    /// details that the form asks for; when it is older than the release, it is updated.
+    /// details that the form asks for; when its version is not the release's, it is updated.
     /// </summary>
     public class SetupStateFindWindowsService : SetupStateBase
     {
