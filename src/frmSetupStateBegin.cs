@@ -134,6 +134,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
             catch (ManagementException mEx)
             {
                 var erro = $"{mEx.ErrorCode.ToString()}{Environment.NewLine}{mEx.Message}";
+                _lstExecucao.Add(erro);
                 lstStateFinishCheck.DataSource = null;
                 lstStateFinishCheck.DataSource = _lstExecucao;
                 lstStateFinishCheck.Refresh();
@@ -300,7 +301,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
                 };
                 var conString = conStringBuilder.ConnectionString;
 
-                var sqlCon = new System.Data.SqlClient.SqlConnection(conString);
+                using var sqlCon = new System.Data.SqlClient.SqlConnection(conString);
                 sqlCon.Open();
 
                 // Open either succeeds or throws, so the failure text here covers any state other
@@ -385,7 +386,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
 
             var serverBindings = new List<ManagementObject>();
 
-            ManagementObject serverBinding = new ManagementClass(oManagementScope, new ManagementPath("ServerBinding"), null);
+            ManagementObject serverBinding = new ManagementClass(oManagementScope, new ManagementPath("ServerBinding"), null).CreateInstance();
             serverBinding.Properties["Hostname"].Value = "";
             serverBinding.Properties["IP"].Value = "";
             serverBinding.Properties["Port"].Value = "80";
