@@ -17,7 +17,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
         #region Variables
 
         private const string logSource = "ParkingServiceNT-Setup";
-        private const string logCategory = "Application";
+        private const string logName = "Application";
 
         private SetupContext _context;
         /// <summary>
@@ -212,7 +212,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
                         // avoids creating the source again on every error.
                         if (!EventLog.SourceExists(logSource))
                         {
-                            EventLog.CreateEventSource(logSource, logCategory);
+                            EventLog.CreateEventSource(logSource, logName);
                         }
                         EventLog.WriteEntry(logSource, log.Message + Environment.NewLine + log.ErrorDetail, EventLogEntryType.Error);
                     }
