@@ -8,7 +8,6 @@ using System.Management;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using static Selnodex.PDV.ParkingServiceUpdate.Data.SetupStateBase;
 
 namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
 {
@@ -115,7 +114,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
                 if (_context is null)
                 {
                     var firstState = new SetupStateCheckVersion();
-                    firstState.OnSetupStateFinish += new SetupStateFinishHandle(UpdateSetupState);
+                    firstState.OnSetupStateFinish += UpdateSetupState;
                     _context = SetupContext.CreateContext(firstState, AppContext.UriDeploy);
 
                     _context.UriDeploy = AppContext.UriDeploy;
@@ -133,7 +132,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
             }
             catch (ManagementException mEx)
             {
-                var erro = $"{mEx.ErrorCode.ToString()}{Environment.NewLine}{mEx.Message}";
+                var erro = $"{mEx.ErrorCode}{Environment.NewLine}{mEx.Message}";
                 _lstExecucao.Add(erro);
                 lstStateFinishCheck.DataSource = null;
                 lstStateFinishCheck.DataSource = _lstExecucao;
@@ -263,7 +262,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
 
                 // State callbacks can arrive from a non-UI thread, so the update is queued onto
                 // the form's thread. Any failure to queue it is dropped.
-                BeginInvoke(del, new object[] { message });
+                BeginInvoke(del, message);
             }
             catch { }
         }
@@ -324,7 +323,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
         void ConnectIIS()
         {
 
-            System.Management.ConnectionOptions oConnection = new System.Management.ConnectionOptions();
+            ConnectionOptions oConnection = new ConnectionOptions();
             ManagementScope oManagementScope = new ManagementScope(@"\\.\root\MicrosoftIISV2", oConnection);
             oManagementScope.Connect();
 
@@ -396,7 +395,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
             string properties = string.Empty;
             foreach (var prop in newSite.Properties)
             {
-                properties += $"{prop.Name} = {prop.Type.ToString()}" + Environment.NewLine;
+                properties += $"{prop.Name} = {prop.Type}" + Environment.NewLine;
             }
 
             newSite["ServerComment"] = serverComment;
