@@ -132,8 +132,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
             }
             catch (ManagementException mEx)
             {
-                var erro = $"{mEx.ErrorCode}{Environment.NewLine}{mEx.Message}";
-                _lstExecucao.Add(erro);
+                _lstExecucao.Add($"{mEx.ErrorCode}{Environment.NewLine}{mEx.Message}");
                 lstStateFinishCheck.DataSource = null;
                 lstStateFinishCheck.DataSource = _lstExecucao;
                 lstStateFinishCheck.Refresh();
@@ -298,9 +297,7 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
                     InitialCatalog = txtStateConnectionStringDatabase.Text,
                     DataSource = txtStateConnectionStringIP.Text
                 };
-                var conString = conStringBuilder.ConnectionString;
-
-                using var sqlCon = new System.Data.SqlClient.SqlConnection(conString);
+                using var sqlCon = new System.Data.SqlClient.SqlConnection(conStringBuilder.ConnectionString);
                 sqlCon.Open();
 
                 // Open either succeeds or throws, so the failure text here covers any state other
@@ -407,9 +404,8 @@ namespace Selnodex.PDV.ParkingServiceUpdate.Setup.View
             ManagementBaseObject result = iis.InvokeMethod("CreateNewSite", newSite, null);
 
             //Get the site ID out of the result
-            var value = result.Properties["ReturnValue"].Value;
             Match newSiteMatch = Regex.Match(
-                (string)value, "'(.*?)'");
+                (string)result.Properties["ReturnValue"].Value, "'(.*?)'");
         }
 
         private ManagementObject CreateServerBinding()
